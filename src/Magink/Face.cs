@@ -1,0 +1,9 @@
+namespace Magink{
+	/// <summary>
+	/// Direction a character faces.
+	/// </summary>
+	public enum Face{
+		left,
+		right
+	}
+}
