@@ -22,6 +22,7 @@ public class Boss2AI : MonoBehaviour {
     public classDash dash;
     public classBoilWater boilWater;
     public AudioClip[] hydroPumpClips;
+    public int outPutSizeIceUltra;
     GameObject player;
     HydroPump sHydroPump;
     RaycastHit2D hit;
@@ -65,7 +66,7 @@ public class Boss2AI : MonoBehaviour {
 
         // The death flag makes this branch run once. Stopping coroutines ends the attack loop and
         // any pending chained attacks.
-        if(!death && GetComponent<EnemyController>().state>ObjectState.DEAD)
+        if(!death && GetComponent<EnemyController>().state==Magink.CharacterState.Death)
         {
             death = true;
             Death();
