@@ -240,7 +240,11 @@ static class Level1Scene
                 attack.Event(0.3f, "SlashAttack").Event(0.3f, "PlaySwordAudio");
             }
             attack.Event(gun ? 0.75f : 0.55f, endAttack);
-            c.State("Sailor_hurt", 0.3f).Event(0f, "Twinkling");
+            var hurt = c.State("Sailor_hurt", 0.3f);
+            if (!gun)
+            {
+                hurt.Event(0f, "Twinkling");    // only SailorSwordAI has it
+            }
             // The body lies until after its respawn request (a coroutine on the sailor itself) has run.
             c.State("Sailor_death", 5.5f).Event(5.4f, "KillSelf");
             c.State("Sailor_disappear", 1f).Event(0.9f, "KillSelf");
