@@ -23,6 +23,7 @@ using UnityEngine.UI;
 ///   draw X Y X Y ...             a stroke on the handwriting panel, in screen pixels (1920x1080, origin
 ///                                bottom left): press at the first point, drag through, release at the last
 ///   set OBJ COMP.FIELD VALUE     the inspector: bool, int, float, enum name, x,y[,z] vectors, text
+///   get OBJ COMP.MEMBER          prints a field or property (e.g. get Player Transform.localScale)
 ///   show                         scene, player, enemies, HUD alphas
 /// </summary>
 static class Host
@@ -79,6 +80,9 @@ static class Host
                 break;
             case "set":
                 SetField(a[1], a[2], string.Join(" ", a.Skip(3)));
+                break;
+            case "get":
+                GetField(a[1], a[2]);
                 break;
             case "show":
                 Console.Write(Show());
@@ -194,6 +198,19 @@ static class Host
         var comp = Need(go.GetComponent(compField.Substring(0, dot)), compField.Substring(0, dot));
         Common.Set(comp, compField.Substring(dot + 1), value);
         Console.WriteLine("set " + obj + " " + compField + " = " + value);
+    }
+
+    static void GetField(string obj, string compField)
+    {
+        int dot = compField.LastIndexOf('.');
+        object comp = Need(Need(GameObject.Find(obj), obj).GetComponent(compField.Substring(0, dot)), compField.Substring(0, dot)), v = null;
+        string name = compField.Substring(dot + 1);
+        for (Type t = comp.GetType(); t != null && v == null; t = t.BaseType)
+        {
+            var all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            v = t.GetField(name, all)?.GetValue(comp) ?? t.GetProperty(name, all)?.GetValue(comp);
+        }
+        Console.WriteLine(obj + " " + compField + " = " + (v is IFormattable f ? f.ToString(null, Inv) : v));
     }
 
     static T Need<T>(T o, string what) where T : class
