@@ -240,6 +240,23 @@ static class Host
         {
             sb.AppendLine("tutorial step " + tutorial.tutorialStep);
         }
+        var hw = UnityEngine.Object.FindObjectOfType<HandwritingContorler>();
+        var ub = UnityEngine.Object.FindObjectOfType<UltraButtonController>();
+        if (pc != null && hw != null && ub != null && Get(ub, "imgBackGround") is Image[] bg)
+        {
+            // Ultimates: drawing, panel alpha, the element backgrounds, locks L/F/I, giant and strike time left, speed.
+            float panel = hw.GetComponent<Image>().color.a, lit = bg.Sum(i => i.color.a);
+            float locks = pc.fLightningMpCantUseTime + pc.fFireMpCantUseTime + pc.fIceMpCantUseTime;
+            if (hw.startDrawing || panel > 0 || lit > 0 || locks > 0 || pc.ultraSkillType != SkillType.nothing)
+            {
+                sb.AppendLine("ultimate" + (hw.startDrawing ? " drawing" : "") + " panel " + N(panel) + " light "
+                    + string.Join("/", bg.Select(i => N(i.color.a))) + " locks " + N(pc.fLightningMpCantUseTime) + "/"
+                    + N(pc.fFireMpCantUseTime) + "/" + N(pc.fIceMpCantUseTime) + " giant " + N(pc.iceUltraCountDown)
+                    + " strikes " + N(pc.lightningUltraCountDown) + " speed " + N(pc.moveSpeed) + " signs "
+                    + UnityEngine.Object.FindObjectsOfType<FireSignController>().Length + " bolts "
+                    + UnityEngine.Object.FindObjectsOfType<LightningUltraSkill>().Length);
+            }
+        }
         foreach (var tag in new[] { "Enemy", "Boss" })
         {
             foreach (var go in GameObject.FindGameObjectsWithTag(tag))
