@@ -24,6 +24,7 @@ using UnityEngine.UI;
 ///                                bottom left): press at the first point, drag through, release at the last
 ///   set OBJ COMP.FIELD VALUE     the inspector: bool, int, float, enum name, x,y[,z] vectors, text
 ///   show                         scene, player, enemies, HUD alphas
+///   show NAME                    each object of that name: position, clip, sprite alpha
 /// </summary>
 static class Host
 {
@@ -81,7 +82,7 @@ static class Host
                 SetField(a[1], a[2], string.Join(" ", a.Skip(3)));
                 break;
             case "show":
-                Console.Write(Show());
+                Console.Write(a.Length > 1 ? ShowObjects(a[1]) : Show());
                 break;
             default:
                 throw new ArgumentException("unknown command");
@@ -211,6 +212,19 @@ static class Host
     static string V(Vector3 v) => "(" + v.x.ToString("0.00", Inv) + ", " + v.y.ToString("0.00", Inv) + ")";
 
     static string N(float f) => f.ToString("0.##", Inv);
+
+    static string ShowObjects(string name)
+    {
+        var sb = new StringBuilder();
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name))
+        {
+            var an = go.GetComponent<Animator>();
+            var sr = go.GetComponentInChildren<SpriteRenderer>();
+            sb.AppendLine(name + " " + V(go.transform.position) + (an != null ? " clip " + Get(an, "state") : "")
+                + (sr != null ? " alpha " + N(sr.color.a) + (sr.sprite == null ? " no sprite" : "") : ""));
+        }
+        return sb.Length > 0 ? sb.ToString() : "no " + name + "\n";
+    }
 
     /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), HUD alphas.</summary>
     public static string Show()
