@@ -12,7 +12,7 @@ public class AttackPlayer : MonoBehaviour
 
     /// <summary>
     /// Returns whether something was hit: the shield (tag IceShield) always takes it, the player
-    /// (tag Player) as PlayerController.GetHurt reports; anything else is no hit.
+    /// (tag Player, when no shield stands round it) as PlayerController.GetHurt reports; anything else is no hit.
     /// </summary>
     public bool Attack(Collider2D other)
     {
@@ -20,7 +20,8 @@ public class AttackPlayer : MonoBehaviour
         {
             return other.GetComponentInParent<IceShield>().GetHurt(damage, kbDir);
         }
-        if (other.tag == "Player")
+        // Behind a standing shield the player is not reached: the shield's own contact takes the hit.
+        if (other.tag == "Player" && PlayerController.getInstance().iceShielding == null)
         {
             return PlayerController.getInstance().GetHurt(damage, kbDir);
         }

@@ -23,12 +23,13 @@ using UnityEngine.UI;
 ///   draw X Y X Y ...             a stroke on the handwriting panel, in screen pixels (1920x1080, origin
 ///                                bottom left): press at the first point, drag through, release at the last
 ///   set OBJ COMP.FIELD VALUE     the inspector: bool, int, float, enum name, x,y[,z] vectors, text
-///   show                         scene, player, enemies, HUD alphas
+///   show                         scene, player, enemies, spells, damage numbers, HUD alphas
 /// </summary>
 static class Host
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static bool stickDown;
+    static readonly string[] Spells = { "Fireball", "Icetornado", "LightningBoltFirst", "LightningBolt", "Lavaball", "IceShield", "FlashInk", "Flash" };
 
     public static void Run(string line)
     {
@@ -212,7 +213,7 @@ static class Host
 
     static string N(float f) => f.ToString("0.##", Inv);
 
-    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), HUD alphas.</summary>
+    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), spells, numbers, HUD alphas.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -249,6 +250,22 @@ static class Host
                 {
                     sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state);
                 }
+            }
+        }
+        // The player's spells (position, scale, clip, a bolt's line alpha) and damage numbers on screen.
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            string n = go.name.Replace("(Clone)", "");
+            if (n.StartsWith("Number") && go.GetComponentInChildren<Text>() is Text t)
+            {
+                sb.AppendLine("number " + t.text + " " + V(go.transform.position));
+            }
+            else if (n != go.name && Array.IndexOf(Spells, n) >= 0)
+            {
+                var line = go.GetComponent<LineRenderer>();
+                var anim = go.GetComponentInChildren<Animator>();
+                sb.AppendLine("spell " + n + " " + V(go.transform.position) + " scale " + N(go.transform.localScale.x)
+                    + (anim != null ? " clip " + Get(anim, "state") : "") + (line != null ? " line " + N(line.startColor.a) + " to " + V(line.GetPosition(line.positionCount - 1)) : ""));
             }
         }
         var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
