@@ -24,13 +24,14 @@ using UnityEngine.UI;
 ///                                bottom left): press at the first point, drag through, release at the last
 ///   set OBJ COMP.FIELD VALUE     the inspector: bool, int, float, enum name, x,y[,z] vectors, text
 ///   get OBJ COMP.MEMBER          prints a field or property (e.g. get Player Transform.localScale)
-///   show                         scene, player, enemies, HUD alphas
+///   show                         scene, player, enemies, spells, damage numbers, HUD alphas
 ///   show NAME                    each object of that name: position, clip, sprite alpha
 /// </summary>
 static class Host
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static bool stickDown;
+    static readonly string[] Spells = { "Fireball", "Icetornado", "LightningBoltFirst", "LightningBolt", "Lavaball", "IceShield", "FlashInk", "Flash" };
 
     public static void Run(string line)
     {
@@ -243,7 +244,7 @@ static class Host
         return sb.Length > 0 ? sb.ToString() : "no " + name + "\n";
     }
 
-    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), HUD alphas.</summary>
+    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), spells, numbers, HUD alphas.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -297,6 +298,22 @@ static class Host
                 {
                     sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state);
                 }
+            }
+        }
+        // The player's spells (position, scale, clip, a bolt's line alpha) and damage numbers on screen.
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            string n = go.name.Replace("(Clone)", "");
+            if (n.StartsWith("Number") && go.GetComponentInChildren<Text>() is Text t)
+            {
+                sb.AppendLine("number " + t.text + " " + V(go.transform.position));
+            }
+            else if (n != go.name && Array.IndexOf(Spells, n) >= 0)
+            {
+                var line = go.GetComponent<LineRenderer>();
+                var anim = go.GetComponentInChildren<Animator>();
+                sb.AppendLine("spell " + n + " " + V(go.transform.position) + " scale " + N(go.transform.localScale.x)
+                    + (anim != null ? " clip " + Get(anim, "state") : "") + (line != null ? " line " + N(line.startColor.a) + " to " + V(line.GetPosition(line.positionCount - 1)) : ""));
             }
         }
         var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
