@@ -43,11 +43,17 @@ public abstract class Director : MonoBehaviour
 
     protected abstract void SetDelegateIndex(int i);
 
+    /// <summary>
+    /// Plays the bound scene once: callers may ask again every frame (the tutorial's ending), and only the
+    /// scene's own SetDelegateIndex binds the next one.
+    /// </summary>
     public void PlayCurrentAnimation()
     {
-        if (currentAnimation != null)
+        System.Action play = currentAnimation;
+        currentAnimation = null;
+        if (play != null)
         {
-            currentAnimation();
+            play();
         }
     }
 

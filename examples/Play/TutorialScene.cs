@@ -9,8 +9,9 @@ static class TutorialScene
 
     /// <summary>
     /// Layout (world units): player starts at (0,-4) and walks in; the guide stands at (0,0.5), the dummy at
-    /// (2.5,1.5); step 6's fire wall runs along y = 5 and the guide flashes to (0,6.5) behind it, where the
-    /// zone the player must reach lies. One active area covers the field so the flash works anywhere.
+    /// (2.5,1.5); step 6's fire wall runs along y = 5 and the guide flashes to (0,6) behind it, where the
+    /// zone the player must reach lies (in view from the wall: the camera sees 1.7 up). One active area covers the
+    /// field so the flash works anywhere.
     /// </summary>
     public static void Build()
     {
@@ -21,8 +22,8 @@ static class TutorialScene
         Box(Obj("FlashArea", null, new Vector3(0, 2, 0)), new Vector2(14, 16), true).gameObject.AddComponent<ActiveArea>();
 
         // The zone behind the fire wall (step 6) and the wall itself, both off until needed.
-        var zone = Obj("FlashTargetZone", null, new Vector3(0, 6.5f, 0));
-        Box(zone, new Vector2(6, 2.5f), true);
+        var zone = Obj("FlashTargetZone", null, new Vector3(0, 6, 0));
+        Box(zone, new Vector2(6, 1.5f), true);
         var isPlayerIn = Add<ColliderControl>(zone, ("targetTag", "Player"));
         zone.SetActive(false);
         var wall = Obj("GroundFireCollider", null, new Vector3(0, 5, 0));
@@ -43,7 +44,8 @@ static class TutorialScene
             ("animator", Anim(bubbleGo, Loops("Small Fire Ball", "LavaBall", "Ice Tornado", "Ice Shield", "Lightning Bolt",
                 "Flash", "Fire Sign", "Ice Sign", "Lightning Sign"))), ("nextAnimation", "Small Fire Ball"));
 
-        // The finger on the HUD, pointing at the HUD markers or at world points.
+        // The finger on the HUD, pointing at world points or at markers beside it on the HUD (it copies their
+        // anchored positions), over the bottles and the draw button.
         var hud = Hud.transform;
         var finger = UiObj("Finger", hud, new Vector2(Screen.width * 0.7f, Screen.height * 0.5f), new Vector2(100, 100));
         Img(finger, Color.white);
@@ -60,10 +62,10 @@ static class TutorialScene
         var attackPos = UiObj("TeachAttackSkillPos", hud, new Vector2(Screen.width * 0.7f, Screen.height * 0.5f), new Vector2(10, 10));
         var dummy = Enemy("WoodMan", new Vector3(2.5f, 1.5f, 0), 99999f);
         dummy.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        var fingerCtl = Add<FingerController>(finger, ("myRect", finger.transform), ("ultraPos", Ui["DrawUltraButton"].transform),
-            ("iceBottlePos", Ui["IceBottle"].transform), ("lightningBottlePos", Ui["LightningBottle"].transform),
+        var fingerCtl = Add<FingerController>(finger, ("myRect", finger.transform), ("ultraPos", Mark("DrawUltraButton")),
+            ("iceBottlePos", Mark("IceBottle")), ("lightningBottlePos", Mark("LightningBottle")),
             ("teachAttackSkillPos", attackPos.transform), ("teachShieldPos", Obj("TeachShieldPos", player.transform, new Vector3(0.6f, 0.6f, 0)).transform),
-            ("teachFlashPos", Obj("TeachFlashPos", null, new Vector3(0, 6.5f, 0)).transform), ("lightningUltraPos", dummy.transform),
+            ("teachFlashPos", Obj("TeachFlashPos", null, new Vector3(0, 6, 0)).transform), ("lightningUltraPos", dummy.transform),
             ("animator", Anim(finger, fc)), ("tutorialController", controller));
 
         // The guide ("brother").
@@ -103,15 +105,18 @@ static class TutorialScene
         Set(controller, "playerStartPoint", start.transform);
         Set(controller, "myAudioSource", bgm);
 
-        Add<Level0Director>(Obj("Director"), ("cameraMovePoint", Obj("CameraMovePoint", null, new Vector3(0, 4, 0)).transform),
+        Add<Level0Director>(Obj("Director"), ("cameraMovePoint", Obj("CameraMovePoint", null, new Vector3(0, 4.5f, 0)).transform),
             ("brotherMovePoint", Obj("BrotherMovePoint", null, new Vector3(0, 3.5f, 0)).transform),
             ("brotherBackPoint", Obj("BrotherBackPoint", null, new Vector3(0, 3, 0)).transform),
-            ("brotherFlashPoint", Obj("BrotherFlashPoint", null, new Vector3(0, 6.5f, 0)).transform),
+            ("brotherFlashPoint", Obj("BrotherFlashPoint", null, new Vector3(0, 6, 0)).transform),
             ("brother", man), ("heart", heart),
             ("groundFireStartPoint", Obj("GroundFireStartPoint", null, new Vector3(-2.75f, 5, 0)).transform),
             ("groundFireEndPoint", Obj("GroundFireEndPoint", null, new Vector3(2.75f, 5, 0)).transform),
             ("directionLight", light));
     }
+
+    static Transform Mark(string target) =>
+        UiObj(target + "Pos", Hud.transform, Ui[target].transform.position, new Vector2(10, 10)).transform;
 
     /// <summary>
     /// The guide's clips: walking, the ground fire cast (shakes), the fireball at the player (step 4), the flash
