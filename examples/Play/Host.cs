@@ -212,7 +212,7 @@ static class Host
 
     static string N(float f) => f.ToString("0.##", Inv);
 
-    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), HUD alphas.</summary>
+    /// <summary>The `show` text: scene, player, enemies (EnemyController, tagged Enemy/Boss or untagged like a phantom's sword), HUD alphas.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -240,14 +240,15 @@ static class Host
         {
             sb.AppendLine("tutorial step " + tutorial.tutorialStep);
         }
-        foreach (var tag in new[] { "Enemy", "Boss" })
+        foreach (var tag in new[] { "Enemy", "Boss", "Untagged" })
         {
             foreach (var go in GameObject.FindGameObjectsWithTag(tag))
             {
                 var e = go.GetComponent<EnemyController>();
                 if (e != null)
                 {
-                    sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state);
+                    sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state
+                        + (go.GetComponent<Animator>() is Animator an ? " clip " + Get(an, "state") : ""));
                 }
             }
         }

@@ -218,14 +218,6 @@ static class Level1Scene
             Add<SailorSwordAI>(go, ("moveSpeed", 1.2f), ("attackDistance", 0.8f), ("attackGap", 2f), ("rayRate", 0.2f),
                 ("walkClips", walk), ("slash", new classSlash { damage = 10f }));
         }
-        Action<GameObject> endAttack = g =>
-        {
-            var e = g.GetComponent<EnemyController>();
-            if (e.state == CharacterState.Attack)
-            {
-                e.state = CharacterState.Idle;
-            }
-        };
         Anim(go, Clips("Sailor_idle", c =>
         {
             c.State("Sailor_idle", 1f);
@@ -239,14 +231,15 @@ static class Level1Scene
             {
                 attack.Event(0.3f, "SlashAttack").Event(0.3f, "PlaySwordAudio");
             }
-            attack.Event(gun ? 0.75f : 0.55f, endAttack);
+            attack.Event(gun ? 0.75f : 0.55f, "Idle");  // the AI's Idle ends the attack state
             var hurt = c.State("Sailor_hurt", 0.3f);
             if (!gun)
             {
                 hurt.Event(0f, "Twinkling");    // only SailorSwordAI has it
             }
-            // The body lies until after its respawn request (a coroutine on the sailor itself) has run.
-            c.State("Sailor_death", 5.5f).Event(5.4f, "KillSelf");
+            // The body lies until ChangeMask2 makes every sailor of the arrays disappear: the respawn request
+            // runs on the sailor itself, and ChangeMask2 uses each one (a destroyed one would throw).
+            c.State("Sailor_death", 1f);
             c.State("Sailor_disappear", 1f).Event(0.9f, "KillSelf");
             Mirror(c, (CharacterState.Idle, "Sailor_idle"), (CharacterState.Move, "Sailor_walk"), (CharacterState.Attack, "Sailor_attack"),
                 (CharacterState.Hurt, "Sailor_hurt"), (CharacterState.Death, "Sailor_death"), (CharacterState.Disappear, "Sailor_disappear"));

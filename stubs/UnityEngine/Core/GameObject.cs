@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.GameObject: components, tag/layer, active state, Find by name/tag, SendMessage.
+// Stand-in for UnityEngine.GameObject: components, tag/layer, active state, Find by name/tag, SendMessage;
+// and MissingReferenceException, thrown when a destroyed object is used.
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +9,13 @@ namespace UnityEngine
     {
         RequireReceiver,
         DontRequireReceiver
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     public sealed class GameObject : Object
@@ -130,6 +138,11 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            if (destroyed)
+            {
+                // As Unity: a destroyed object compares equal to null, but using it throws.
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
             foreach (var c in comps)
             {
                 if (c is T t)
