@@ -244,7 +244,7 @@ static class Host
         return sb.Length > 0 ? sb.ToString() : "no " + name + "\n";
     }
 
-    /// <summary>The `show` text: scene, player, enemies (tagged Enemy/Boss with EnemyController), spells, numbers, HUD alphas.</summary>
+    /// <summary>The `show` text: scene, player, enemies (EnemyController, tagged Enemy/Boss or untagged like a phantom's sword), spells, numbers, HUD alphas.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -289,14 +289,15 @@ static class Host
                     + UnityEngine.Object.FindObjectsOfType<LightningUltraSkill>().Length);
             }
         }
-        foreach (var tag in new[] { "Enemy", "Boss" })
+        foreach (var tag in new[] { "Enemy", "Boss", "Untagged" })
         {
             foreach (var go in GameObject.FindGameObjectsWithTag(tag))
             {
                 var e = go.GetComponent<EnemyController>();
                 if (e != null)
                 {
-                    sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state);
+                    sb.AppendLine(tag.ToLower() + " " + go.name + " " + V(go.transform.position) + " hp " + N(e.hp) + " state " + e.state
+                        + (go.GetComponent<Animator>() is Animator an ? " clip " + Get(an, "state") : ""));
                 }
             }
         }
