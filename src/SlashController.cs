@@ -16,6 +16,7 @@ public class SlashController : MonoBehaviour
         attackPlayer = GetComponent<AttackPlayer>();
         sprite = GetComponentInChildren<SpriteRenderer>();
         attackPlayer.damage = damage;
+        attackPlayer.kbDir = kbDir;
     }
 
     void Update()

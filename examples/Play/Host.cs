@@ -251,6 +251,10 @@ static class Host
                 }
             }
         }
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.transform.parent?.name.StartsWith("Number") == true))
+        {
+            sb.AppendLine("number " + t.text + " " + V(t.transform.position));
+        }
         var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
         if (ui != null)
         {
@@ -269,7 +273,8 @@ static class Host
                     sb.Append(" " + f.Substring(7).ToLower() + " " + N(i.color.a));
                 }
             }
-            sb.AppendLine();
+            var bar = UnityEngine.Object.FindObjectOfType<HPBarControll>();
+            sb.AppendLine(bar != null ? " hpBarWidth " + N(bar.transform.localScale.x) : "");
         }
         return sb.ToString();
     }
