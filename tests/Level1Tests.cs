@@ -54,15 +54,17 @@ public class Level1Tests
         Scene.Do("key D down", "wait 5.5", "key S down", "wait 0.6", "key S up", "key D up", "wait 1");
         Assert.True(mask1.GetComponent<Mask1AI>().active);
         Assert.True(mask1.transform.position.x > 8.2f && mask1.transform.position.y < -2.1f);
-        bool slash = false, bullet = false;
+        bool slash = false, bullet = false, hurt = false;
         for (int i = 0; i < 60; i++)
         {
-            Scene.Do("wait 0.1");
+            // Slashes push the player down; it walks back up until the gunners are on screen.
+            Scene.Do(player.transform.position.y < -1.5f ? "key W down" : "key W up", "wait 0.1");
             slash |= GameObject.Find("SailorSlash(Clone)") != null;
             bullet |= GameObject.Find("SailorBullet(Clone)") != null;
+            hurt |= player.hp < player.maxHP;
         }
-        Assert.True(slash && bullet);
-        Assert.True(player.hp < player.maxHP);
+        Scene.Do("key W up");
+        Assert.True(slash && bullet && hurt);
         // The swords came round the mast to the player, the gunners to the defense line (x 3.25 to 4.75).
         Assert.All(new[] { director.enemys[1], director.enemys[2] }, s => Assert.True(Vector3.Distance(s.transform.position, player.transform.position) < 1.5f));
         Assert.All(new[] { director.enemys[3], director.enemys[4] }, g => Assert.InRange(g.transform.position.x, 4f, 5.5f));

@@ -335,7 +335,8 @@ static class Host
                     sb.Append(" " + f.Substring(7).ToLower() + " " + N(i.color.a));
                 }
             }
-            sb.AppendLine();
+            var bar = UnityEngine.Object.FindObjectOfType<HPBarControll>();
+            sb.AppendLine(bar != null ? " hpBarWidth " + N(bar.transform.localScale.x) : "");
         }
         return sb.ToString();
     }
