@@ -253,7 +253,7 @@ static class Level1Scene
     {
         GameObject go = Obj(name, null, pos - new Vector3(0f, 0.5f));
         go.tag = "Boss";
-        Body(go, 1f);
+        Body(go, 3f);
         Sprite(Obj("Shadow", go.transform), "Shadow").enabled = false;
         Sprite(Obj("Body", go.transform, new Vector3(0f, 0.5f)), white ? "WhitePhantom" : "BlackPhantom").enabled = false;
         GameObject hit = Obj("Collider", go.transform);
@@ -288,8 +288,8 @@ static class Level1Scene
             c.State("Sword_appear", 1f, "Sword_idle");
             c.State("Sword_idle", 1f, "Sword_wave");
             c.State("Sword_wave", 1.2f, "Sword_idle").Event(0f, "WaveSword").Event(0.4f, "SwordAttack").Event(0.4f, "StartMove")
-                .Event(1f, "SwordIdle").Event(1f, g => g.GetComponent<Rigidbody2D>().velocity = Vector2.zero);
-            c.State("Sword_death", 1f).Event(0f, g => g.GetComponent<Rigidbody2D>().velocity = Vector2.zero).Event(0.9f, "KillSelf");
+                .Event(1f, "SwordIdle").Event(1f, "StopMove");
+            c.State("Sword_death", 1f).Event(0f, "StopMove").Event(0.9f, "KillSelf");
             c.Trigger("Appear", "Phantom_appear", "Phantom_hide");
             for (int i = 0; i < 3; i++)
             {

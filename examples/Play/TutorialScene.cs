@@ -134,7 +134,7 @@ static class TutorialScene
         {
             d.Event(0.2f + 0.4f * i, "GenDarkLight").Event(0.2f + 0.4f * i, "StartShakeCamera");
         }
-        d.Event(1.2f, go => go.GetComponent<TutorialManController>().StartCoroutine("IEDarkTheScreen"))
+        d.Event(1.2f, "IEDarkTheScreen")
             .Event(2.2f, "PlayBrotherExplodeClip").Event(2.3f, "HurtPlayer").Event(2.4f, "DarkTheScreen")
             .Event(2.6f, go => go.GetComponentInChildren<SpriteRenderer>().enabled = false);
         c.State("Bro_Gone", 1f);

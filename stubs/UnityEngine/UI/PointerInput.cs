@@ -34,14 +34,17 @@ namespace UnityEngine.EventSystems
     /// <summary>
     /// Sends pointer events to the enabled handler components of a target object, as the raycaster would: not when
     /// the target is inactive or an enabled CanvasGroup on it or above it has blocksRaycasts off (then false).
+    /// Drag and release still reach the object that took the press, as in Unity.
     /// </summary>
     public static class PointerInput
     {
         private static Vector2 press, last;
+        private static GameObject pressed;
 
         public static bool Press(GameObject target, Vector2 screenPos)
         {
             if (Blocked(target)) return false;
+            pressed = target;
             press = last = screenPos;
             return Send<IPointerDownHandler>(target, screenPos, (h, e) => h.OnPointerDown(e));
         }
@@ -49,8 +52,12 @@ namespace UnityEngine.EventSystems
         public static bool Drag(GameObject target, Vector2 screenPos) =>
             Send<IDragHandler>(target, screenPos, (h, e) => h.OnDrag(e));
 
-        public static bool Release(GameObject target, Vector2 screenPos) =>
-            Send<IPointerUpHandler>(target, screenPos, (h, e) => h.OnPointerUp(e));
+        public static bool Release(GameObject target, Vector2 screenPos)
+        {
+            bool sent = Send<IPointerUpHandler>(target, screenPos, (h, e) => h.OnPointerUp(e));
+            pressed = null;
+            return sent;
+        }
 
         /// <summary>Press and release at the object's position, then its Button's onClick if enabled and interactable.</summary>
         public static bool Click(GameObject target)
@@ -66,7 +73,8 @@ namespace UnityEngine.EventSystems
 
         private static bool Send<T>(GameObject target, Vector2 pos, Action<T, PointerEventData> call)
         {
-            if (Blocked(target)) return false;
+            bool held = target != null && target == pressed && target.activeInHierarchy;
+            if (!held && Blocked(target)) return false;
             var e = new PointerEventData { position = pos, pressPosition = press, delta = pos - last };
             last = pos;
             foreach (var c in target.GetComponents<Component>())
