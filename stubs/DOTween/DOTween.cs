@@ -65,12 +65,12 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform t, float end, float duration) =>
             t.DOScale(new Vector3(end, end, end), duration);
 
-        // Euler angles; Fast (not relative) turns each axis the short way, relative adds the full angles.
+        // Euler angles; not relative turns each axis the short way (Fast), relative adds the full angles.
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast) =>
             Go(t, duration, rel =>
             {
                 Vector3 a = t.localRotation.eulerAngles, d = rel ? end : end - a;
-                if (!rel && mode == RotateMode.Fast)
+                if (!rel)
                 {
                     d = new Vector3(Wrap(d.x), Wrap(d.y), Wrap(d.z));
                 }

@@ -11,13 +11,12 @@ namespace DG.Tweening
     // Unset means the default ease, OutQuad.
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InExpo, OutExpo, InOutExpo, InBack, OutBack, InElastic, OutElastic
+        Unset, Linear, OutQuad, OutCubic, InExpo, OutElastic
     }
 
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum UpdateType { Normal }
 
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -25,8 +24,7 @@ namespace DG.Tweening
         internal float duration, elapsed;
         internal Ease ease;
         internal AnimationCurve curve;
-        internal bool relative, independent, active = true;
-        internal UpdateType updateType;
+        internal bool relative, active = true;
         internal TweenCallback onComplete;
         // begin(relative) reads the start value and returns the setter for an eased 0..1 fraction.
         Func<bool, Action<float>> begin;
@@ -86,7 +84,7 @@ namespace DG.Tweening
         // The standard easing formulas on t in 0..1.
         static float Evaluate(Ease e, float t)
         {
-            const float c1 = 1.70158f, c3 = c1 + 1f, c4 = 2f * Mathf.PI / 3f;
+            const float c4 = 2f * Mathf.PI / 3f;
             if (t <= 0f || t >= 1f)
             {
                 return t <= 0f ? 0f : 1f;
@@ -94,20 +92,8 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-                case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-                case Ease.InOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - Mathf.Pow(-2f * t + 2f, 2f) / 2f;
-                case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
                 case Ease.InExpo: return Mathf.Pow(2f, 10f * t - 10f);
-                case Ease.OutExpo: return 1f - Mathf.Pow(2f, -10f * t);
-                case Ease.InOutExpo: return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, -20f * t + 10f)) / 2f;
-                case Ease.InBack: return c3 * t * t * t - c1 * t * t;
-                case Ease.OutBack: return 1f + c3 * Mathf.Pow(t - 1f, 3f) + c1 * Mathf.Pow(t - 1f, 2f);
-                case Ease.InElastic: return -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((t * 10f - 10.75f) * c4);
                 case Ease.OutElastic: return Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * 10f - 0.75f) * c4) + 1f;
                 default: return 1f - (1f - t) * (1f - t); // OutQuad
             }
@@ -149,18 +135,7 @@ namespace DG.Tweening
             return t;
         }
 
-        // Independent update uses unscaled time, so it runs on while Time.timeScale is 0.
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.independent = isIndependentUpdate;
-            return t;
-        }
-
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
-        {
-            t.updateType = updateType;
-            t.independent = isIndependentUpdate;
-            return t;
-        }
+        // Normal, the only update there is: scaled time, in Update.
+        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween => t;
     }
 }

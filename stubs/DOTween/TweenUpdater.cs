@@ -38,23 +38,14 @@ namespace DG.Tweening.Plugins
             return n;
         }
 
-        void Update() => Step(UpdateType.Normal);
-
-        void LateUpdate() => Step(UpdateType.Late);
-
-        void FixedUpdate() => Step(UpdateType.Fixed);
-
         // Steps the tweens there were at the start; ones made by callbacks start next frame.
-        void Step(UpdateType type)
+        void Update()
         {
             try
             {
                 foreach (var t in tweens.ToArray())
                 {
-                    if (t.updateType == type)
-                    {
-                        t.Step(t.independent ? Time.unscaledDeltaTime : Time.deltaTime);
-                    }
+                    t.Step(Time.deltaTime);
                 }
             }
             finally

@@ -6,11 +6,9 @@ namespace DigitalRuby.LightningBolt
 {
     public class LightningBoltScript : MonoBehaviour
     {
-        // The start is StartObject's position when set, else StartPosition; the same for the end.
+        // The line runs from StartObject's position to EndObject's.
         public GameObject StartObject;
-        public Vector3 StartPosition;
         public GameObject EndObject;
-        public Vector3 EndPosition;
         // Times each segment is split at a midpoint pushed sideways (2^Generations segments).
         public int Generations = 6;
         // Largest sideways push as a share of the segment's length.
@@ -18,8 +16,8 @@ namespace DigitalRuby.LightningBolt
 
         public void Trigger()
         {
-            Vector3 a = StartObject != null ? StartObject.transform.position : StartPosition;
-            Vector3 b = EndObject != null ? EndObject.transform.position : EndPosition;
+            Vector3 a = StartObject.transform.position;
+            Vector3 b = EndObject.transform.position;
             var pts = new List<Vector3> { a, b };
             for (int g = 0; g < Generations; g++)
             {

@@ -23,11 +23,9 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => triggers.Add(name);
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
         public void SetBool(string name, bool value) => values[name] = value ? 1f : 0f;
         public bool GetBool(string name) => GetFloat(name) != 0f;
         public void SetInteger(string name, int value) => values[name] = value;
-        public int GetInteger(string name) => (int)GetFloat(name);
         public void SetFloat(string name, float value) => values[name] = value;
         public float GetFloat(string name) => values.TryGetValue(name, out float v) ? v : 0f;
 
@@ -37,11 +35,7 @@ namespace UnityEngine
             if (stateName != CurrentState) Enter(stateName);
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-        {
-            var s = mController?.Find(CurrentState);
-            return new AnimatorStateInfo(CurrentState, s != null && s.length > 0f ? time / s.length : 0f);
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo(CurrentState);
 
         private string CurrentState => state ?? mController?.defaultState;
 
@@ -107,12 +101,10 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private readonly string name;
-        public readonly float normalizedTime;
 
-        public AnimatorStateInfo(string name, float normalizedTime)
+        public AnimatorStateInfo(string name)
         {
             this.name = name;
-            this.normalizedTime = normalizedTime;
         }
 
         public bool IsName(string n) => n != null && (n == name || n == "Base Layer." + name);

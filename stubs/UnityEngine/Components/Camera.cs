@@ -6,8 +6,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;         // vertical, degrees
-        public bool orthographic;
-        public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public float aspect => (float)Screen.width / Screen.height;
@@ -29,8 +27,7 @@ namespace UnityEngine
         }
 
         // Half the view height at a depth along +z.
-        private float HalfHeight(float depth) =>
-            orthographic ? orthographicSize : depth * MathF.Tan(fieldOfView * MathF.PI / 360f);
+        private float HalfHeight(float depth) => depth * MathF.Tan(fieldOfView * MathF.PI / 360f);
 
         /// <summary>x, y in 0..1 over the view; z = depth in front of the camera.</summary>
         public Vector3 WorldToViewportPoint(Vector3 p)

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
         [SerializeField] private Material mMaterial;
 
         public Material material { get => mMaterial ??= new Material(); set => mMaterial = value; }
@@ -24,8 +23,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-
         /// <summary>Drops the drawn trail (there is none to drop).</summary>
         public void Clear()
         {
@@ -36,8 +33,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3[] positions = new Vector3[2];
         public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f, widthMultiplier = 1f;
-        public bool useWorldSpace = true;
 
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
@@ -59,7 +54,6 @@ namespace UnityEngine
         public Color color = Color.white;
         private readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
     }

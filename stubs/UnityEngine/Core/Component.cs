@@ -38,22 +38,13 @@ namespace UnityEngine
         // Whether the frame loop may call it (Behaviour.enabled; other components are always on).
         internal virtual bool On => true;
 
-        public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            go.SendMessage(methodName, value, options);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
     }
 
     public class Behaviour : Component
@@ -75,8 +66,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => on && go is not null && go.activeInHierarchy;
 
         internal override bool On => on;
     }
@@ -109,16 +98,6 @@ namespace UnityEngine
             return StandIn.StartRoutine(this, e, methodName);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine is not null && ReferenceEquals(routine.owner, this))
-            {
-                routine.stopped = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine) => StandIn.StopRoutines(r => ReferenceEquals(r.owner, this) && ReferenceEquals(r.root, routine));
-
         public void StopCoroutine(string methodName) => StandIn.StopRoutines(r => ReferenceEquals(r.owner, this) && r.name == methodName);
 
         public void StopAllCoroutines() => StandIn.StopRoutines(r => ReferenceEquals(r.owner, this));
@@ -129,12 +108,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             StandIn.invokes.Add(new StandIn.Call(this, methodName, time, repeatRate));
 
-        public void CancelInvoke() => StandIn.CancelInvokes(this, null);
-
         public void CancelInvoke(string methodName) => StandIn.CancelInvokes(this, methodName);
-
-        public bool IsInvoking() => StandIn.invokes.Exists(c => ReferenceEquals(c.owner, this));
-
-        public bool IsInvoking(string methodName) => StandIn.invokes.Exists(c => ReferenceEquals(c.owner, this) && c.name == methodName);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds(Realtime),
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction. The frame loop (StandIn) resumes them.
+// Stand-in for UnityEngine's coroutine types: Coroutine, YieldInstruction, WaitForSeconds. The frame loop
+// (StandIn) resumes them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,16 +12,15 @@ namespace UnityEngine
     // A running coroutine: a stack of enumerators (nested IEnumerator yields) and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Time, Routine, EndOfFrame, Fixed }
+        internal enum Wait { Frame, Time, Routine }
 
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Wait wait;
         internal double until;
-        internal int frame, fixedMark;
-        internal bool eof, done, stopped;
+        internal int frame;
+        internal bool done, stopped;
         internal Coroutine waitFor;
     }
 
@@ -29,31 +28,5 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    // Yields until keepWaiting is false (checked once per frame).
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double end;
-        public WaitForSecondsRealtime(float time) => end = StandIn.unscaledTime + time;
-        public override bool keepWaiting => StandIn.unscaledTime < end - 1e-6;
     }
 }

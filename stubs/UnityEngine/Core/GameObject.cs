@@ -58,8 +58,6 @@ namespace UnityEngine
             set => tagName = value;
         }
 
-        public bool CompareTag(string t) => tagName == t;
-
         public bool activeSelf => selfActive;
 
         public bool activeInHierarchy => selfActive && (tr.par is null || tr.par.go.activeInHierarchy);
@@ -120,16 +118,6 @@ namespace UnityEngine
                 }
                 return tr;
             }
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var t in req.types)
-                {
-                    if (t != null && GetComponent(t) is null)
-                    {
-                        AddComponent(t);
-                    }
-                }
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             StandIn.Activate(c);
@@ -158,8 +146,6 @@ namespace UnityEngine
         public Component GetComponent(string type) => comps.Find(c => c.GetType().Name == type || c.GetType().FullName == type);
 
         public T[] GetComponents<T>() => comps.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-
-        public Component[] GetComponents(Type type) => comps.FindAll(type.IsInstanceOfType).ToArray();
 
         // Depth first from this object; only active objects unless includeInactive.
         internal IEnumerable<GameObject> Tree(bool includeInactive)
@@ -190,19 +176,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            foreach (var g in Tree(includeInactive))
-            {
-                var c = g.GetComponent(type);
-                if (c is not null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var r = new List<T>();
@@ -226,16 +199,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var r = new List<T>();
-            for (var t = tr; t is not null; t = t.par)
-            {
-                r.AddRange(t.go.GetComponents<T>());
-            }
-            return r.ToArray();
-        }
-
         // Calls the method (private too) on every component of an active object.
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -254,8 +217,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         // ---- finding scene objects (active ones) ----
 
         static IEnumerable<GameObject> Active()
@@ -269,20 +230,12 @@ namespace UnityEngine
             }
         }
 
-        // By name, or by a path "a/b/c" (a leading "/" means a root object).
+        // By name.
         public static GameObject Find(string name)
         {
-            var parts = name.Trim('/').Split('/');
             foreach (var g in Active())
             {
-                var t = g.tr;
-                int i = parts.Length - 1;
-                while (i >= 0 && t is not null && t.go.nm == parts[i])
-                {
-                    t = t.par;
-                    i--;
-                }
-                if (i < 0 && (!name.StartsWith("/") || t is null))
+                if (g.nm == name)
                 {
                     return g;
                 }

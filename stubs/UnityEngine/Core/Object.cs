@@ -21,8 +21,6 @@ namespace UnityEngine
             set => nm = value;
         }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         public override int GetHashCode() => id;
@@ -254,8 +252,6 @@ namespace UnityEngine
                 StandIn.doomed.Add((obj, StandIn.time + t));
             }
         }
-
-        public static void DestroyImmediate(Object obj) => StandIn.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -22,30 +22,13 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
-        public float gravityScale = 1f; // ignored: the game is top-down
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool simulated = true;
-        public bool freezeRotation;
         [NonSerialized] internal Vector2 v, force;
-        [NonSerialized] internal float av;
 
         public Vector2 velocity
         {
             get => v;
             set => v = value;
-        }
-
-        public float angularVelocity
-        {
-            get => av;
-            set => av = value;
-        }
-
-        public bool isKinematic
-        {
-            get => bodyType == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
         }
 
         public Vector2 position
@@ -66,8 +49,6 @@ namespace UnityEngine
                 this.force += force;
             }
         }
-
-        public void MovePosition(Vector2 p) => position = p;
     }
 
     public class Collider2D : Behaviour
@@ -95,20 +76,6 @@ namespace UnityEngine
         // World corners of the shape (a convex polygon), or null when it has none.
         internal virtual Vector2[] Shape() => null;
 
-        public Bounds bounds
-        {
-            get
-            {
-                var s = Shape();
-                if (s is null)
-                {
-                    return new Bounds(transform.position, Vector3.zero);
-                }
-                var (lo, hi) = Physics2D.Box(s);
-                return new Bounds(new Vector3((lo.x + hi.x) / 2f, (lo.y + hi.y) / 2f, transform.position.z), hi - lo);
-            }
-        }
-
         // Like Unity, a disabled collider (or one on an inactive object) has no shape to contain the point.
         public bool OverlapPoint(Vector2 point) => Live && Physics2D.Inside(Shape(), point);
 
@@ -128,33 +95,12 @@ namespace UnityEngine
         }
     }
 
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider is not null;
     }
@@ -162,8 +108,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public static bool queriesHitTriggers = true;
-        public static bool queriesStartInColliders = true;
 
         static Dictionary<(int, int), (Collider2D a, Collider2D b)> contacts = new Dictionary<(int, int), (Collider2D, Collider2D)>();
 
@@ -210,7 +154,7 @@ namespace UnityEngine
             var bodies = new List<Rigidbody2D>();
             foreach (var c in StandIn.comps)
             {
-                if (c is Rigidbody2D rb && rb.simulated && !rb.destroyed && rb.go.activeInHierarchy && rb.go.InScene && rb.bodyType != RigidbodyType2D.Static)
+                if (c is Rigidbody2D rb && !rb.destroyed && rb.go.activeInHierarchy && rb.go.InScene && rb.bodyType != RigidbodyType2D.Static)
                 {
                     bodies.Add(rb);
                 }
@@ -221,22 +165,16 @@ namespace UnityEngine
                 {
                     rb.v += rb.force / rb.mass * dt;
                     rb.v *= 1f / (1f + rb.drag * dt);
-                    rb.av *= 1f / (1f + rb.angularDrag * dt);
                 }
                 rb.force = Vector2.zero;
-                var t = rb.transform;
-                t.position += (Vector3)(rb.v * dt);
-                if (rb.av != 0f && !rb.freezeRotation)
-                {
-                    t.rotation = Quaternion.AngleAxis(rb.av * dt, new Vector3(0f, 0f, 1f)) * t.rotation;
-                }
+                rb.transform.position += (Vector3)(rb.v * dt);
             }
             var cols = Colliders();
             var solid = cols.FindAll(s => !s.c.isTrigger);
             foreach (var mine in solid)
             {
                 var rb = mine.body;
-                if (rb is null || rb.bodyType != RigidbodyType2D.Dynamic || !rb.simulated)
+                if (rb is null || rb.bodyType != RigidbodyType2D.Dynamic)
                 {
                     continue;
                 }
@@ -247,7 +185,7 @@ namespace UnityEngine
                         continue;
                     }
                     var ob = other.body;
-                    if (ob is not null && ob.bodyType == RigidbodyType2D.Dynamic && ob.simulated)
+                    if (ob is not null && ob.bodyType == RigidbodyType2D.Dynamic)
                     {
                         push /= 2f;
                         ob.transform.position -= (Vector3)push;
@@ -348,14 +286,14 @@ namespace UnityEngine
             foreach (var s in Colliders())
             {
                 var c = s.c;
-                if ((layerMask & (1 << c.go.layer)) == 0 || c.isTrigger && !queriesHitTriggers)
+                if ((layerMask & (1 << c.go.layer)) == 0)
                 {
                     continue;
                 }
-                if (Ray(s.shape, origin, d, distance, out float t, out Vector2 n) && t < bestT && (t > 0f || queriesStartInColliders))
+                if (Ray(s.shape, origin, d, distance, out float t) && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance };
+                    best = new RaycastHit2D { collider = c, point = origin + d * t, distance = t };
                 }
             }
             return best;
@@ -476,11 +414,10 @@ namespace UnityEngine
         }
 
         // Ray against a convex polygon (clipped by each edge's half-plane); t = 0 when the origin is inside.
-        static bool Ray(Vector2[] p, Vector2 o, Vector2 d, float max, out float t, out Vector2 normal)
+        static bool Ray(Vector2[] p, Vector2 o, Vector2 d, float max, out float t)
         {
             float enter = 0f, exit = max;
             t = 0f;
-            normal = -d;
             Vector2 c = Center(p);
             bool any = false;
             for (int i = 0; i < p.Length; i++)
@@ -506,7 +443,6 @@ namespace UnityEngine
                     if (s > enter)
                     {
                         enter = s;
-                        normal = n;
                     }
                 }
                 else

@@ -17,11 +17,6 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static int ExceptionCount => Exceptions.Count;
 
-        // Called at the end of Reset, for other stand-ins' static state.
-        public static Action OnReset;
-
-        public static int FrameCount => frame;
-
         // ---- state ----
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -32,11 +27,11 @@ namespace UnityEngine
         internal static readonly List<Component> pending = new List<Component>();
         internal static readonly Dictionary<string, GameObject> resources = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        internal static int loading, frame, fixedCount;
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static int loading, frame;
         internal static double time, unscaledTime, fixedTime, accumulator;
         internal static float deltaTime, unscaledDeltaTime, timeScale = 1f, fixedDeltaTime = 0.02f;
-        internal static bool inFixed, inEndOfFrame;
+        internal static bool inFixed;
         internal static int? nextScene;
         internal static Scene activeScene = new Scene(-1, "");
 
@@ -73,14 +68,12 @@ namespace UnityEngine
             resources.Clear();
             scenes.Clear();
             held.Clear();
-            pressed.Clear();
-            released.Clear();
-            loading = frame = fixedCount = 0;
+            loading = frame = 0;
             time = unscaledTime = fixedTime = accumulator = 0;
             deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
-            inFixed = inEndOfFrame = false;
+            inFixed = false;
             nextScene = null;
             activeScene = new Scene(-1, "");
             Physics2D.Clear();
@@ -88,7 +81,6 @@ namespace UnityEngine
             Screen.height = 1080;
             ErrorCount = 0;
             Exceptions.Clear();
-            OnReset?.Invoke();
         }
 
         public static void Run(float seconds, float dt = 0.02f)
@@ -101,7 +93,7 @@ namespace UnityEngine
         }
 
         // One frame: Start, fixed steps (FixedUpdate + physics), Update, coroutines, Invokes, LateUpdate,
-        // end-of-frame coroutines, destruction, then a pending scene load.
+        // destruction, then a pending scene load.
         public static void Step(float dt = 0.02f)
         {
             frame++;
@@ -122,13 +114,11 @@ namespace UnityEngine
             {
                 accumulator -= fixedDeltaTime;
                 fixedTime += fixedDeltaTime;
-                fixedCount++;
                 inFixed = true;
                 try
                 {
                     Message("FixedUpdate");
                     Physics2D.Simulate(fixedDeltaTime);
-                    Resume(Coroutine.Wait.Fixed);
                 }
                 finally
                 {
@@ -136,12 +126,9 @@ namespace UnityEngine
                 }
             }
             Message("Update");
-            Resume(null);
+            Resume();
             RunInvokes();
             Message("LateUpdate");
-            inEndOfFrame = true;
-            Resume(Coroutine.Wait.EndOfFrame);
-            inEndOfFrame = false;
             for (int n = 0; n < 10 && doomed.Exists(d => d.at <= time + 1e-6); n++)
             {
                 var due = doomed.FindAll(d => d.at <= time + 1e-6);
@@ -149,8 +136,6 @@ namespace UnityEngine
                 due.ForEach(d => DestroyNow(d.obj));
             }
             Compact();
-            pressed.Clear();
-            released.Clear();
             if (nextScene is int next)
             {
                 nextScene = null;
@@ -236,13 +221,13 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down && held.Add(key))
+            if (down)
             {
-                pressed.Add(key);
+                held.Add(key);
             }
-            else if (!down && held.Remove(key))
+            else
             {
-                released.Add(key);
+                held.Remove(key);
             }
         }
 
@@ -474,7 +459,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var r = new Coroutine { owner = owner, root = routine, name = name };
+            var r = new Coroutine { owner = owner, name = name };
             r.stack.Push(routine);
             routines.Add(r);
             Advance(r);
@@ -530,14 +515,10 @@ namespace UnityEngine
                     continue;
                 }
                 r.frame = frame;
-                r.eof = inEndOfFrame;
-                r.fixedMark = fixedCount;
                 r.wait = y switch
                 {
                     WaitForSeconds w => Coroutine.Wait.Time,
                     Coroutine => Coroutine.Wait.Routine,
-                    WaitForEndOfFrame => Coroutine.Wait.EndOfFrame,
-                    WaitForFixedUpdate => Coroutine.Wait.Fixed,
                     _ => Coroutine.Wait.Frame
                 };
                 r.until = y is WaitForSeconds s ? time + s.seconds : 0;
@@ -546,8 +527,8 @@ namespace UnityEngine
             }
         }
 
-        // phase: Fixed, EndOfFrame, or null for the main pass after Update.
-        static void Resume(Coroutine.Wait? phase)
+        // The pass after Update.
+        static void Resume()
         {
             foreach (var r in routines.ToArray())
             {
@@ -557,11 +538,9 @@ namespace UnityEngine
                 }
                 bool ready = r.wait switch
                 {
-                    Coroutine.Wait.Fixed => phase == Coroutine.Wait.Fixed && fixedCount > r.fixedMark,
-                    Coroutine.Wait.EndOfFrame => phase == Coroutine.Wait.EndOfFrame && (frame > r.frame || !r.eof),
-                    Coroutine.Wait.Time => phase == null && frame > r.frame && time >= r.until - 1e-6,
-                    Coroutine.Wait.Routine => phase == null && frame > r.frame && r.waitFor.done,
-                    _ => phase == null && frame > r.frame
+                    Coroutine.Wait.Time => frame > r.frame && time >= r.until - 1e-6,
+                    Coroutine.Wait.Routine => frame > r.frame && r.waitFor.done,
+                    _ => frame > r.frame
                 };
                 if (ready)
                 {

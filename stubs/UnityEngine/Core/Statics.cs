@@ -10,11 +10,7 @@ namespace UnityEngine
         // During FixedUpdate, time is the fixed-step time and deltaTime the fixed step, as in Unity.
         public static float time => (float)(StandIn.inFixed ? StandIn.fixedTime : StandIn.time);
         public static float deltaTime => StandIn.inFixed ? StandIn.fixedDeltaTime : StandIn.deltaTime;
-        public static float fixedTime => (float)StandIn.fixedTime;
-        public static float unscaledTime => (float)StandIn.unscaledTime;
         public static float unscaledDeltaTime => StandIn.unscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)StandIn.unscaledTime;
-        public static int frameCount => StandIn.frame;
 
         public static float timeScale
         {
@@ -35,9 +31,6 @@ namespace UnityEngine
 
         public static void Log(object message) => StandIn.Log(Text(message));
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => StandIn.Log("WARNING: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
 
         public static void LogError(object message)
         {
@@ -46,7 +39,6 @@ namespace UnityEngine
         }
 
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => StandIn.Report(exception);
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true)
         {
@@ -60,8 +52,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) => StandIn.held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => StandIn.pressed.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => StandIn.released.Contains(key);
 
         static float Axis(KeyCode plus, KeyCode plus2, KeyCode minus, KeyCode minus2) =>
             (GetKey(plus) || GetKey(plus2) ? 1f : 0f) - (GetKey(minus) || GetKey(minus2) ? 1f : 0f);
@@ -73,8 +63,6 @@ namespace UnityEngine
             "Vertical" => Axis(KeyCode.W, KeyCode.UpArrow, KeyCode.S, KeyCode.DownArrow),
             _ => throw new ArgumentException("Input Axis " + axisName + " is not setup.")
         };
-
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
     }
 
     public static class Screen
@@ -114,14 +102,11 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex { get; }
         public string name { get; }
-        public bool IsValid() => buildIndex >= 0;
     }
 
     // Loads take effect at the end of the frame (StandIn.Step).
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => StandIn.scenes.Count;
-
         public static Scene GetActiveScene() => StandIn.activeScene;
 
         public static void LoadScene(int sceneBuildIndex) => StandIn.RequestScene(sceneBuildIndex);

@@ -45,12 +45,6 @@ namespace UnityEngine
             set => ls = value;
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => lr.eulerAngles;
-            set => lr = Quaternion.Euler(value.x, value.y, value.z);
-        }
-
         public Vector3 position
         {
             get => par is null ? lp : par.TransformPoint(lp);
@@ -90,14 +84,9 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers.x, eulers.y, eulers.z), relativeTo);
 
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
 
@@ -124,7 +113,6 @@ namespace UnityEngine
         }
 
         public Transform root => par is null ? this : par.root;
-        public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -174,20 +162,6 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t is not null; t = t.par)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex() => par is null ? 0 : par.kids.FindIndex(k => ReferenceEquals(k, this));
-
         public void SetSiblingIndex(int index)
         {
             if (par is null)
@@ -198,16 +172,7 @@ namespace UnityEngine
             par.kids.Insert(Math.Clamp(index, 0, par.kids.Count), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (var k in kids.ToArray())
-            {
-                k.SetParent(null, true);
-            }
-        }
 
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Button: onClick, invoked by PointerInput.Click when enabled and interactable.
+// Stand-in for UnityEngine.UI.Button: onClick, invoked by PointerInput.Click when enabled.
 using System;
 using UnityEngine.Events;
 
@@ -12,7 +12,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private ButtonClickedEvent mOnClick = new ButtonClickedEvent();
-        public bool interactable = true;
 
         public ButtonClickedEvent onClick { get => mOnClick; set => mOnClick = value; }
     }

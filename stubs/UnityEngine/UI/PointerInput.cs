@@ -26,7 +26,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position, pressPosition, delta;
+        public Vector2 position;
 
         public Camera pressEventCamera => null;   // overlay canvas: no camera
     }
@@ -38,14 +38,12 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public static class PointerInput
     {
-        private static Vector2 press, last;
         private static GameObject pressed;
 
         public static bool Press(GameObject target, Vector2 screenPos)
         {
             if (Blocked(target)) return false;
             pressed = target;
-            press = last = screenPos;
             return Send<IPointerDownHandler>(target, screenPos, (h, e) => h.OnPointerDown(e));
         }
 
@@ -59,7 +57,7 @@ namespace UnityEngine.EventSystems
             return sent;
         }
 
-        /// <summary>Press and release at the object's position, then its Button's onClick if enabled and interactable.</summary>
+        /// <summary>Press and release at the object's position, then its Button's onClick if enabled.</summary>
         public static bool Click(GameObject target)
         {
             if (Blocked(target)) return false;
@@ -67,7 +65,7 @@ namespace UnityEngine.EventSystems
             Press(target, p);
             Release(target, p);
             var b = target.GetComponent<Button>();
-            if (b != null && b.enabled && b.interactable && !InGroup(target, g => !g.interactable)) b.onClick.Invoke();
+            if (b != null && b.enabled) b.onClick.Invoke();
             return true;
         }
 
@@ -75,8 +73,7 @@ namespace UnityEngine.EventSystems
         {
             bool held = target != null && target == pressed && target.activeInHierarchy;
             if (!held && Blocked(target)) return false;
-            var e = new PointerEventData { position = pos, pressPosition = press, delta = pos - last };
-            last = pos;
+            var e = new PointerEventData { position = pos };
             foreach (var c in target.GetComponents<Component>())
             {
                 if (c is T h && (!(c is Behaviour b) || b.enabled)) call(h, e);

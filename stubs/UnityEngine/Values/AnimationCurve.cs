@@ -27,30 +27,11 @@ namespace UnityEngine
     {
         Keyframe[] mKeys;
 
+        // A copy of the keys, sorted by time.
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        // Copies in and out, kept sorted by time.
-        public Keyframe[] keys
-        {
-            get => (Keyframe[])mKeys.Clone();
-            set
-            {
-                mKeys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(mKeys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length => mKeys.Length;
-
-        public Keyframe this[int index] => mKeys[index];
-
-        public int AddKey(float time, float value)
-        {
-            keys = [.. mKeys, new Keyframe(time, value)];
-            return Array.FindIndex(mKeys, k => k.time == time);
+            mKeys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(mKeys, (a, b) => a.time.CompareTo(b.time));
         }
 
         // Straight line from (timeStart, valueStart) to (timeEnd, valueEnd).

@@ -87,7 +87,7 @@ namespace UnityEngine
             return f >= 360f || f == 0f ? 0f : f;
         }
 
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        internal static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
@@ -107,31 +107,6 @@ namespace UnityEngine
             float s = Dot(a, b) < 0f ? -1f : 1f;
             return new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
                 a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t).normalized;
-        }
-
-        // Constant-speed blend along the shorter arc; t clamped to 0..1.
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            double cos = Dot(a, b), sign = 1;
-            if (cos < 0)
-            {
-                cos = -cos;
-                sign = -1;
-            }
-            if (cos > 0.9995)
-            {
-                return Lerp(a, b, t);
-            }
-            double th = Math.Acos(cos), sa = Math.Sin((1 - t) * th) / Math.Sin(th), sb = sign * Math.Sin(t * th) / Math.Sin(th);
-            return new Quaternion((float)(a.x * sa + b.x * sb), (float)(a.y * sa + b.y * sb),
-                (float)(a.z * sa + b.z * sb), (float)(a.w * sa + b.w * sb));
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = MathF.Min(MathF.Abs(Dot(a.normalized, b.normalized)), 1f);
-            return d > 0.999999f ? 0f : MathF.Acos(d) * 2f * Mathf.Rad2Deg;
         }
 
         // Applies b first, then a.
