@@ -149,12 +149,14 @@ public class CombatTests
         Object.Destroy(blow);
         Scene.Do("wait 1.5");
         Assert.Equal(CharacterState.Death, player.playerState);
+        Assert.False(player.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(0, Group("HPBarGroup").alpha, 2);
         Assert.False(Group("InkBottleGroup").blocksRaycasts);
 
         Scene.Do("wait 4");
         Assert.Equal(GameManager.getInstance().playerStartPoint.x, player.transform.position.x, 1);
         Assert.Equal(CharacterState.Idle, player.playerState);
+        Assert.True(player.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(player.maxMP, player.fireMP);
         Assert.Equal(1, Group("HPBarGroup").alpha, 2);
         Assert.True(Group("InkBottleGroup").blocksRaycasts);
