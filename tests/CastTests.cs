@@ -64,7 +64,7 @@ public class CastTests
         Scene.Load(4);
         PlayerController player = Scene.Player;
         EnemyController weak = Foe(2.5f, 0.3f, 20);
-        Foe(4.5f, 0.3f);
+        EnemyController strong = Foe(4.5f, 0.3f);
         Scene.Do("press cast 0 -1", "wait 0.4");
         Transform ball = player.chargingLavaBall.transform;
         Assert.Equal(player.transform.position.y + 1.3f, ball.position.y, 2);
@@ -82,6 +82,9 @@ public class CastTests
         Scene.Do("wait 0.5");
         Assert.True(ball.GetComponent<LavaBall>().isExplosion);
         Assert.True(Exploding("Lavaball(Clone)"));
+        // The blast meets the strong one afresh: damage + 10, once.
+        Scene.Do("wait 0.5");
+        Assert.Equal(100 - (30 + 10), strong.hp);
         Assert.Equal(CharacterState.Idle, player.playerState);
     }
 
