@@ -19,8 +19,9 @@ public class LevelTests
         Assert.NotNull(player.iceShielding);
         Assert.Equal("Level2Boss", Level2Manager.getInstance().myAudioSource.clip.name);
 
-        // The first shot of the loop meets the shield: 15 + floor((110 - 100) * 0.3) = 18.
-        Scene.Do("wait 2.6");
+        // The loop's first shot breaks Column1 (left standing by the intro), the second meets the shield:
+        // 15 + floor((110 - 100) * 0.3) = 18.
+        Scene.Do("wait 4.1");
         Assert.Equal(82, player.hp);
         Assert.Equal(-3, player.iceMP);
 
@@ -54,6 +55,8 @@ public class LevelTests
         Scene.Do("key D down", "wait 1.5", "key D up", "wait 1", "click skip", "wait 2");
         Assert.Equal(-13.06f, player.transform.position.x, 1);
         Assert.Equal(80, player.hp);
+        // The same column as the intro's beam breaks (the director's), the others standing.
+        Assert.All(Object.FindObjectsOfType<Column>(), c => Assert.Equal(c.name == "GateColumn", In(c, "Broken")));
 
         Scene.Do("set Boss2 EnemyController.hp 10", "click fire", "press cast -13 -28.8", "drag cast -11 -28.7",
             "release cast -9 -28.6", "wait 3");

@@ -36,7 +36,9 @@ static class Level2Scene
         {
             cols[i] = Column("Column" + i, i < 3 ? -10.6f : -17.2f, -27.5f - 1.2f * (i % 3), i % 2 == 0, colClips);
         }
-        var gateColumn = Column("GateColumn", -17.2f, -26.3f, true, colClips);
+        // The director's column, raised by the intro apart from the others: on the beam's line, nearest the boss, so the
+        // intro's first beam breaks it as the skip does.
+        var gateColumn = Column("GateColumn", -9.6f, -28.7f, true, colClips);
 
         // Boss points (1 under water, 2 shooting), frog points, dash points on an ellipse round the arena, camera points.
         var pts = At("BossPoints", null, C.x, C.y).transform;
