@@ -44,7 +44,7 @@ public class BubbleManager : MonoBehaviour
         // i with weight Count[i]. For example {2,3,1,4} gives 0,0,1,1,1,2,3,3,3,3.
         while (n < bubbleSum)
         {
-            if (max == Count[last])
+            while (max == Count[last])
             {
                 last++;
                 max = 0;

@@ -54,7 +54,7 @@ public class CastSpellsArea_Controller : MonoBehaviour ,IDragHandler, IPointerUp
         touchpoint = ped.position;
         touchStartTime = Time.time;
         mPressDown = true;
-        lastDragPos = new Vector3(ped.position.x,ped.position.y,3);
+        lastDragPos = new Vector3(ped.position.x,ped.position.y,0);
     }
 
     public virtual void OnDrag(PointerEventData ped)
@@ -88,7 +88,7 @@ public class CastSpellsArea_Controller : MonoBehaviour ,IDragHandler, IPointerUp
         {
 
             // lastDragPos is only set on press, so this is the direction from start to release;
-            // its z of 3 is included before normalizing.
+            // both z are 0, so it lies in the screen plane.
             Vector3 tmp = upPos - lastDragPos;
             PlayerController.getInstance().SpellDragSkill(Vector3.Normalize(tmp));
         }

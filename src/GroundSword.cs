@@ -14,9 +14,10 @@ public class GroundSword : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        state = 0;
+        // The random pick is kept in state, so Update does not overwrite it.
+        state = UnityEngine.Random.Range(0, 2);
         animator = GetComponent<Animator>();
-        animator.SetInteger("state", UnityEngine.Random.Range(0, 2));
+        animator.SetInteger("state", state);
         attackPlayer = GetComponent<AttackPlayer>();
 
         // After 5 seconds the sword switches to state 2.

@@ -124,7 +124,7 @@ public class HydroPump : MonoBehaviour
                 player.lastAttackTime = Time.time;
                 if (player.GetHurt(damage + Mathf.Floor((iceshieldDamage - tmpIceMP) * iceshieldRate), new Vector3(rayVector.x, rayVector.y, 0f)))
                 {
-                    NumberManager.getInstance().GeneratorNumber((int)(damage + (iceshieldDamage - tmpIceMP) * 0.3f), collidersHit.point, rayVector, 4);
+                    NumberManager.getInstance().GeneratorNumber((int)(damage + Mathf.Floor((iceshieldDamage - tmpIceMP) * iceshieldRate)), collidersHit.point, rayVector, 4);
                     Instantiate(hitEffect, collidersHit.point, transform.rotation);
                 }
                 // The ice hit effect appears whether or not GetHurt reported a hit, and is removed

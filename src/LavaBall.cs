@@ -57,6 +57,8 @@ public class LavaBall : MonoBehaviour
             //強制跳出isCharging狀態並且爆炸。
             SetLavaBallScale(0f);
             KillSelf();
+            // Leaves the charging state, so this runs once and the charging sound stays off.
+            isCharging = false;
         }
         this.currentScale = this.transform.localScale.x;
         if (!isCharging)

@@ -158,6 +158,8 @@ public class Level2Director : Director
     {
         //中止上面沒結束的動畫
         StopCoroutine("Animation_1");
+        // The intro may have stopped while its simulated joystick input was still held.
+        VirtualJoystick.getInstance().mInputVector = Vector2.zero;
 
         UIManager.getInstance().KillAllTween();
         CameraController.getInstance().KillAllTween();

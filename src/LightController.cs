@@ -45,6 +45,9 @@ public class LightController : MonoBehaviour
     public void UnGlow()
     {
         bIsLight = false;
+        // A pending Glow or pulse would light it again.
+        StopAllCoroutines();
+        spriteLight.DOKill();
         spriteLight.DOColor(new Color(1, 1, 1, 0), 1f);
     }
 }

@@ -194,8 +194,7 @@ public class PlayerController : MonoBehaviour
         invincible = false;
         playerState = Magink.CharacterState.Idle;
 
-        // All three element pools start full. RecoveryMP caps them at 100, so a maxMP above 100 is
-        // trimmed on the first physics step.
+        // All three element pools start full. RecoveryMP caps them at maxMP.
         iceMP = lightningMP = fireMP = maxMP;
 
         // Per-skill timing and spawn-offset tables. Only the slots read below matter:
@@ -1028,9 +1027,9 @@ public class PlayerController : MonoBehaviour
             lightningMP += Time.deltaTime * recoveryMP;
         }
 
-        iceMP = iceMP > 100 ? 100 : iceMP;
-        fireMP = fireMP > 100 ? 100 : fireMP;
-        lightningMP = lightningMP > 100 ? 100 : lightningMP;
+        iceMP = iceMP > maxMP ? maxMP : iceMP;
+        fireMP = fireMP > maxMP ? maxMP : fireMP;
+        lightningMP = lightningMP > maxMP ? maxMP : lightningMP;
     }
 
     /// <summary>

@@ -125,7 +125,9 @@ public class SailorGunAI : MonoBehaviour
         if (death == false)
         {
             death = true;
-            StartCoroutine(GameObject.Find("Level1Manager").GetComponent<Level1Manager>().IERespawn(5.0f, "SailorGun"));
+            // The manager runs the respawn request, so it outlives this body's KillSelf.
+            Level1Manager manager = GameObject.Find("Level1Manager").GetComponent<Level1Manager>();
+            manager.StartCoroutine(manager.IERespawn(5.0f, "SailorGun"));
             astar.enabled = false;
         }
     }
@@ -202,7 +204,11 @@ public class SailorGunAI : MonoBehaviour
         // bullet then travels along its local right.
         float rotz = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
 
-        Instantiate(objBullet, posBullet, Quaternion.Euler(0, 0, rotz));
+        // Each bullet takes this gunner's values; the shared prefab stays as it is.
+        BulletController controller = Instantiate(objBullet, posBullet, Quaternion.Euler(0, 0, rotz)).GetComponent<BulletController>();
+        controller.damage = bullet.damage;
+        controller.moveSpeed = bullet.moveSpeed;
+        controller.lifeTime = bullet.lifeTime;
     }
 
     void OnTriggerEnter2D(Collider2D other)
@@ -253,15 +259,8 @@ public class SailorGunAI : MonoBehaviour
 
     void SetBullet()
     {
-        // Values are written onto the loaded prefab, so every bullet instantiated from it starts
-        // with them.
+        // StartAttack writes the values onto each bullet made from this prefab.
         objBullet = Resources.Load<GameObject>("Prefab/Level1/Enemy/Mask1/SailorBullet");
-
-        BulletController controller = objBullet.GetComponent<BulletController>();
-
-        controller.damage = bullet.damage;
-        controller.moveSpeed = bullet.moveSpeed;
-        controller.lifeTime = bullet.lifeTime;
     }
 }
 

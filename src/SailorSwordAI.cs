@@ -121,7 +121,9 @@ public class SailorSwordAI : MonoBehaviour
         if (death == false)
         {
             death = true;
-            StartCoroutine(GameObject.Find("Level1Manager").GetComponent<Level1Manager>().IERespawn(5.0f, "SailorSword"));
+            // The manager runs the respawn request, so it outlives this body's KillSelf.
+            Level1Manager manager = GameObject.Find("Level1Manager").GetComponent<Level1Manager>();
+            manager.StartCoroutine(manager.IERespawn(5.0f, "SailorSword"));
             astar.enabled = false;
         }
     }

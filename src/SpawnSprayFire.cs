@@ -137,11 +137,12 @@ public class SpawnSprayFire : MonoBehaviour
     {
         dir = objPlayer.transform.position - transform.position;
         rotz = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        thisRotz = rotz;
         if (rotz < 0)
         {
             rotz += 360;
         }
+        // Kept in 0..360, as ChangeDiretion compares it.
+        thisRotz = rotz;
         transform.rotation = Quaternion.Euler(0, 0, thisRotz);
     }
 }

@@ -18,7 +18,7 @@ public class TaiChiRotate : MonoBehaviour
         else if (!rotate && speed != 0)
         {
             speed = Mathf.Lerp(speed, 0, 0.1f);
-            if (speed <= 0.01)
+            if (Mathf.Abs(speed) <= 0.01)
             {
                 speed = 0;
             }

@@ -300,7 +300,8 @@ public class TutorialManController : MonoBehaviour
     public void DestoryAllGroundFire()
     {
         // Closing is staggered by 0.1 s per flame, and each flame is destroyed 0.85 s after its
-        // close animation starts.
+        // close animation starts. Flames destroyed by an earlier call are dropped first.
+        groundFireList.RemoveAll(fire => fire == null);
         for (int i = 0; i < groundFireList.Count; i++)
         {
             StartCoroutine(KillGroundFire(i, i * 0.1f));

@@ -71,6 +71,8 @@ public class Weapon : MonoBehaviour
         rotation = false;
         followTarget = false;
         attack = true;
+        // Knockback follows the direction of flight.
+        attackPlayer.kbDir = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
     }
 
     public void FollowTarget(GameObject target, Vector3 offset)

@@ -1,5 +1,6 @@
 // Level 1 (scene 2) played through examples/Play: cutscenes, mask 1 with the sailors, mask 2, the Tai Chi.
 using System.Collections.Generic;
+using System.Linq;
 using Magink;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -77,11 +78,16 @@ public class Level1Tests
         // Nearest the camera is (-10.5, -3), second (-10.5, 3), both before (0, -3.2) in the scene's order.
         Scene.Player.transform.position = new Vector3(-9f, -2.5f, 0f);
         Scene.Do("wait 1");
-        GameObject sailor = Director.enemys[1];
+        GameObject sailor = Director.enemys[1], gunner = Director.enemys[3];
         Kill(sailor);
-        Scene.Do("wait 4.8");
+        Kill(gunner);
+        // A body that a death clip removes at once still comes back.
+        Scene.Do("wait 0.1");
+        gunner.SendMessage("KillSelf");
+        Scene.Do("wait 4.7");
         Assert.Null(GameObject.Find("SailorSword(Clone)"));
         Scene.Do("wait 0.3");
+        Assert.NotNull(GameObject.Find("SailorGun(Clone)"));
         GameObject clone = GameObject.Find("SailorSword(Clone)");
         Assert.Equal(-10.5f, clone.transform.position.x, 0);
         Assert.Equal(3f, clone.transform.position.y, 0);
@@ -144,8 +150,23 @@ public class Level1Tests
         Assert.Equal(40f, Scene.Player.transform.position.y, 0);
         GameObject white = GameObject.Find("WhitePhantom"), black = GameObject.Find("BlackPhantom");
         Assert.True(white.GetComponent<Phantom>().active && black.GetComponent<Phantom>().active);
-        Scene.Do("wait 5");
-        Assert.NotEmpty(Object.FindObjectsOfType<Weapon>());
+        // The ground swords show both looks of their random pick.
+        var looks = new HashSet<string>();
+        for (int i = 0; i < 50; i++)
+        {
+            Scene.Do("wait 0.1");
+            foreach (GroundSword s in Object.FindObjectsOfType<GroundSword>())
+            {
+                looks.UnionWith(new[] { "GroundSword_stand", "GroundSword_stand 1" }.Where(l => Playing(s.gameObject, l)));
+            }
+        }
+        Assert.Equal(2, looks.Count);
+        Weapon weapon = Object.FindObjectsOfType<Weapon>()[0];
+        Vector2 at = weapon.transform.position;
+        Scene.Do("wait 0.02");
+        // A launched weapon pushes along its flight, not its angle at spawn.
+        Vector2 flight = ((Vector2)weapon.transform.position - at).normalized, kb = weapon.GetComponent<AttackPlayer>().kbDir;
+        Assert.True(flight.x * kb.x + flight.y * kb.y > 0.99f);
 
         Kill(white);
         Scene.Do("wait 0.1");

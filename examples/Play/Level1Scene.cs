@@ -237,8 +237,8 @@ static class Level1Scene
             {
                 hurt.Event(0f, "Twinkling");    // only SailorSwordAI has it
             }
-            // The body lies until ChangeMask2 makes every sailor of the arrays disappear: the respawn request
-            // runs on the sailor itself, and ChangeMask2 uses each one (a destroyed one would throw).
+            // The body lies until ChangeMask2 makes every sailor of the arrays disappear: ChangeMask2 uses
+            // each one (a destroyed one would throw).
             c.State("Sailor_death", 1f);
             c.State("Sailor_disappear", 1f).Event(0.9f, "KillSelf");
             Mirror(c, (CharacterState.Idle, "Sailor_idle"), (CharacterState.Move, "Sailor_walk"), (CharacterState.Attack, "Sailor_attack"),
@@ -375,6 +375,8 @@ static class Level1Scene
             {
                 c.State("GroundSword_rise", 0.3f, "GroundSword_stand");
                 c.State("GroundSword_stand", 1f);
+                c.State("GroundSword_stand 1", 1f);
+                c.Int("state", 1, "GroundSword_stand 1", "GroundSword_stand");   // state 1: the other sword
                 c.State("GroundSword_sink", 0.5f).Event(0f, g => Hit(g, false)).Event(0.45f, "KillSelf");
                 c.Int("state", 2, "GroundSword_sink");
             }));
